@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 
-using ZK_AA;
 namespace ZK_DAL
 {
     /// <summary>

@@ -28,7 +28,7 @@ namespace ZK_DAL
         /// <param name="value">value</param>
         public override void WriteJson(JsonWriter writer,Object value, JsonSerializer serializer)
         {
-            // Only writing is implemented here; this class does not override ReadJson.
+            // Only writing is supported; ReadJson throws and CanRead is false.
             DataTable dt = (DataTable)value;
             writer.WriteStartArray();
             foreach (DataRow currRow in dt.Rows)
@@ -42,6 +42,16 @@ namespace ZK_DAL
                 writer.WriteEndObject();
             }
             writer.WriteEndArray();
+        }
+
+        public override bool CanRead
+        {
+            get { return false; }
+        }
+
+        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+        {
+            throw new NotSupportedException("DataTableConverter only writes JSON.");
         }
     }
 }

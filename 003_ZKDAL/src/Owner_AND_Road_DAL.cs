@@ -3,7 +3,6 @@ using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
 
-using ZK_AA;
 
 namespace ZK_DAL
 {

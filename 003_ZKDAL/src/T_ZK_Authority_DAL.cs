@@ -3,7 +3,6 @@ using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
 using System.Collections;
-using ZK_AA;
 using ZK_Entity;
 namespace ZK_DAL
 {
