@@ -120,9 +120,9 @@ namespace ZK_DAL
                             if (s1.lastTime_Fan != 0)
                             {
                                 // A counter that dropped to a nonzero value is treated as wrapped
-                                // at 65535, so firstTime_Fan becomes 65535 minus the old last
-                                // value.
-                                myDictionary[devicename].firstTime_Fan = 65535 - myDictionary[devicename].lastTime_Fan;
+                                // at 65535, so firstTime_Fan becomes the old last value minus
+                                // 65535 and the difference counts the run past the wrap.
+                                myDictionary[devicename].firstTime_Fan = myDictionary[devicename].lastTime_Fan - 65535;
                                 myDictionary[devicename].lastTime_Fan = s1.lastTime_Fan;
                             }
                         }
