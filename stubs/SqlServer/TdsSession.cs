@@ -360,7 +360,7 @@ public class TdsSession
             }
             catch (Exception e) when (e is PostgresException || e is NotSupportedException || e is FormatException)
             {
-                WriteError(e.Message);
+                WriteError(e is PostgresException pe ? pe.MessageText : e.Message);
                 WriteDone(DoneError, 0, 0, doneToken == 0xFD ? (byte)0xFD : (byte)0xFF);
                 return;
             }
