@@ -11,6 +11,7 @@ SQL_PORT=14330      # the stand-in; 001_SuperTables/src/Web.config and tests/ZK.
 SITE_PORT=8017
 FASTCGI_PORT=9017
 PIDS=()
+STOP_POSTGRES=""
 
 install() {
     local need=""
@@ -26,6 +27,7 @@ install() {
 stop() {
     for pid in "${PIDS[@]}"; do kill "$pid" 2>/dev/null || true; done
     wait 2>/dev/null || true
+    [ -z "$STOP_POSTGRES" ] || pg_ctlcluster "$STOP_POSTGRES" main stop
 }
 
 wait_for() { # seconds, command...
@@ -38,7 +40,10 @@ wait_for() { # seconds, command...
 start_postgres() {
     local version
     version=$(ls /usr/lib/postgresql | sort -n | tail -1)
-    pg_ctlcluster "$version" main start 2>/dev/null || true
+    if ! runuser -u postgres -- pg_isready -q; then
+        pg_ctlcluster "$version" main start
+        STOP_POSTGRES=$version
+    fi
     wait_for 30 runuser -u postgres -- pg_isready -q
     runuser -u postgres -- psql -q -c "alter user postgres password 'postgres'"
 }
