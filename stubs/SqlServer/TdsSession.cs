@@ -332,7 +332,8 @@ public class TdsSession
     {
         for (int s = 0; s < statements.Count; s++)
         {
-            bool last = s == statements.Count - 1;
+            // Inside a procedure (DONEINPROC) the closing DONEPROC follows, so every token says more.
+            ushort more = s == statements.Count - 1 && doneToken == 0xFD ? (ushort)0 : DoneMore;
             try
             {
                 var t = Translator.Translate(statements[s]);
@@ -346,7 +347,7 @@ public class TdsSession
                 if (reader.FieldCount > 0)
                 {
                     long rows = WriteResult(reader);
-                    WriteDone((ushort)(DoneCount | (last && doneToken == 0xFD ? 0 : DoneMore)), 0xC1, rows, doneToken == 0xFD ? (byte)0xFD : (byte)0xFF);
+                    WriteDone((ushort)(DoneCount | more), 0xC1, rows, doneToken);
                 }
                 else
                 {
@@ -354,14 +355,13 @@ public class TdsSession
                     string verb = statements[s].TrimStart().Split(' ', '\n', '\r', '\t')[0].ToLowerInvariant();
                     ushort curCmd = verb switch { "insert" => 0xC3, "update" => 0xC5, "delete" => 0xC4, _ => 0 };
                     bool counted = curCmd != 0;
-                    WriteDone((ushort)((counted ? DoneCount : 0) | (last && doneToken == 0xFD ? 0 : DoneMore)), curCmd,
-                              counted ? reader.RecordsAffected : 0, doneToken == 0xFD ? (byte)0xFD : (byte)0xFF);
+                    WriteDone((ushort)((counted ? DoneCount : 0) | more), curCmd, counted ? reader.RecordsAffected : 0, doneToken);
                 }
             }
             catch (Exception e) when (e is PostgresException || e is NotSupportedException || e is FormatException)
             {
                 WriteError(e is PostgresException pe ? pe.MessageText : e.Message);
-                WriteDone(DoneError, 0, 0, doneToken == 0xFD ? (byte)0xFD : (byte)0xFF);
+                WriteDone(DoneError, 0, 0, doneToken);
                 return;
             }
         }
@@ -402,6 +402,7 @@ public class TdsSession
     private long WriteResult(NpgsqlDataReader reader)
     {
         int n = reader.FieldCount;
+        var pgTypes = Enumerable.Range(0, n).Select(reader.GetDataTypeName).ToArray();
         var rows = new List<object[]>();
         while (reader.Read())
         {
@@ -409,7 +410,7 @@ public class TdsSession
             for (int i = 0; i < n; i++)
             {
                 if (reader.IsDBNull(i)) continue;
-                string pgType = reader.GetDataTypeName(i);
+                string pgType = pgTypes[i];
                 row[i] = pgType.StartsWith("numeric") ? reader.GetDecimal(i)
                     : pgType.StartsWith("timestamp") || pgType == "date" ? reader.GetDateTime(i)
                     : reader.GetValue(i);
@@ -425,7 +426,7 @@ public class TdsSession
         w.Write((ushort)n);
         for (int i = 0; i < n; i++)
         {
-            string pgType = reader.GetDataTypeName(i);
+            string pgType = pgTypes[i];
             kinds[i] = pgType switch
             {
                 "integer" => Kind.Int,
