@@ -7,6 +7,7 @@ namespace ZK_Entity
     /// </summary>
     public class T_ZK_Component_Entity
     {
+        public int Componentid { get; set; }
         public int Deviceid { get; set; }
         public string Componentname { get; set; }
         public string Componenttype { get; set; }

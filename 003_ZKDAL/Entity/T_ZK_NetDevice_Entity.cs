@@ -7,6 +7,7 @@ namespace ZK_Entity
     /// </summary>
     public class T_ZK_NetDevice_Entity
     {
+        public int NetDeviceId { get; set; }
         public string NetDeviceName { get; set; }
         public string NetDeviceType { get; set; }
         public string NetDeviceModel { get; set; }

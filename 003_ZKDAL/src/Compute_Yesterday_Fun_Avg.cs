@@ -49,6 +49,15 @@ namespace ZK_DAL
                 get { return _day; }
                 set { _day = value; }
             }
+
+            // The date (yymmdd) of the reading kept in firstTime_Fan; 0 while it is the latest
+            // reading's own first value.
+            private int _firstDate;
+            public int firstDate
+            {
+                get { return _firstDate; }
+                set { _firstDate = value; }
+            }
         }
 
         #endregion
@@ -98,10 +107,15 @@ namespace ZK_DAL
                     s1.day = int.Parse(Byte_String_Convert.ToHexString(hextemp).Substring(4, 2));
 
                     string devicename = drv["device"].ToString();
+                    int date = s1.year * 10000 + s1.month * 100 + s1.day;
                     // A reading from a later date shifts the stored last value into firstTime_Fan
-                    // and keeps the new one as lastTime_Fan.
+                    // and keeps the new one as lastTime_Fan, with its date as the latest.
                     if (s1.year > myDictionary[devicename].year || (s1.year == myDictionary[devicename].year && s1.month > myDictionary[devicename].month) || (s1.year == myDictionary[devicename].year && s1.month == myDictionary[devicename].month && s1.day > myDictionary[devicename].day))
                     {
+                        myDictionary[devicename].firstDate = myDictionary[devicename].year * 10000 + myDictionary[devicename].month * 100 + myDictionary[devicename].day;
+                        myDictionary[devicename].year = s1.year;
+                        myDictionary[devicename].month = s1.month;
+                        myDictionary[devicename].day = s1.day;
                         if (myDictionary[devicename].lastTime_Fan <= s1.lastTime_Fan)
                         {
                             myDictionary[devicename].firstTime_Fan = myDictionary[devicename].lastTime_Fan;
@@ -127,10 +141,12 @@ namespace ZK_DAL
                             }
                         }
                     }
-                    else
+                    else if (date > myDictionary[devicename].firstDate)
                     {
-                        // A reading that is not newer only overwrites firstTime_Fan.
+                        // A reading that is not newer, but newer than the one in firstTime_Fan,
+                        // only overwrites firstTime_Fan; older ones are passed over.
                         myDictionary[devicename].firstTime_Fan = s1.lastTime_Fan;
+                        myDictionary[devicename].firstDate = date;
                     }
                 }
             }

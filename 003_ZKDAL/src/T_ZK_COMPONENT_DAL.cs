@@ -198,9 +198,8 @@ namespace ZK_DAL
         /// <returns>是否完成更新操作</returns>
         public bool Update_Single_All_Data(ZK_Entity.T_ZK_Component_Entity Component_Entity)
         {
-            // The WHERE clause matches on deviceid, componenttype and componentstate, the same
-            // values the SET writes, so this rewrites every row of that type and state on the
-            // device, never just one componentid. Creation columns are left untouched.
+            // The row is matched by componentid alone, so a change of device, type or state is
+            // written to that component only. Creation columns are left untouched.
             string cmdText = @"update [dbo].[t_zk_component]
                            set [deviceid] = @deviceid 
                               ,[componentname] = @componentname 
@@ -217,13 +216,12 @@ namespace ZK_DAL
                               ,[updatetime] = @updatetime 
                               ,[updateuserid] = @updateuserid 
                               ,[flag] = @flag 
-                        where [deviceid] = @deviceid  
-                        and [componenttype]=@componenttype  
-                        and [componentstate]=@componentstate";
+                        where [componentid] = @componentid";
             // The keys must match the @names in the SQL above; createdatetime and createuserid are
             // deliberately absent because their SET lines are commented out.
             Hashtable ht = new Hashtable();
 
+            ht.Add("componentid", Component_Entity.Componentid);
             ht.Add("deviceid", Component_Entity.Deviceid);
             ht.Add("componentname", Component_Entity.Componentname);
             ht.Add("componenttype", Component_Entity.Componenttype);

@@ -9,8 +9,9 @@ namespace ZK_DAL
     /// <summary>
     /// Reads and writes t_zk_device rows. Methods without a bool argument read through
     /// DataBaseHelper's ZKSQL connection. The exceptions are the Hashtable-based insert and update,
-    /// which DataBaseHelper sends to ZKSQL_New. Get_DEVICE_Table_ByProjectID_NewDB and
-    /// Insert_Single_All_Data_Return_DeviceId also use ZKSQL_New.
+    /// which DataBaseHelper sends to ZKSQL_New. Get_DEVICE_Table_NewDB,
+    /// Get_DEVICE_Table_ByProjectID_NewDB and Insert_Single_All_Data_Return_DeviceId also use
+    /// ZKSQL_New.
     /// </summary>
     public class T_ZK_DEVICE_DAL
     {
@@ -42,8 +43,8 @@ namespace ZK_DAL
         //获得所有设备信息（通过一般sql语句）【新库】
         public DataTable Get_DEVICE_Table_NewDB()
         {
-            // Returns exactly what Get_DEVICE_Table returns, through the same ZKSQL connection.
-            return Get_DEVICE_Table();
+            // Every device row, read through ZKSQL_New.
+            return DataBaseHelper.GetDataTable(@"select * from [dbo].[t_zk_device]", true);
         }
         /// <summary>
         /// 根据设备id获得设备表中所有字段信息（通过一般sql语句）
@@ -97,10 +98,9 @@ namespace ZK_DAL
             // This reads deviceaname, the short name column, not devicename.
             string sql = @"select [deviceaname] from [dbo].[t_zk_device] 
                            where [deviceid] = @deviceid";
-            // The direct cast lets a missing row come back as null, but throws
-            // InvalidCastException when the column holds NULL (DBNull). Get_ProjectId_By_DeviceId
-            // maps both cases to "".
-            return (string)DataBaseHelper.GetDataScalar(sql, new SqlParameter("@deviceid", (object)_DeviceId ?? DBNull.Value));
+            // A missing row and a NULL name (DBNull) both come back as null.
+            // Get_ProjectId_By_DeviceId maps both cases to "".
+            return DataBaseHelper.GetDataScalar(sql, new SqlParameter("@deviceid", (object)_DeviceId ?? DBNull.Value)) as string;
         }
         //根据设备id获得相关信息（从Join查询语句）
         public DataTable Get_DEVICE_Join_Table_By_DeviceId(string _deviceId)
@@ -215,9 +215,8 @@ namespace ZK_DAL
         /// <returns></returns>
         public bool Insert_Single_All_Data(T_ZK_Device_Entity Device_Entity)
         {
-            // deviceownerid is not in the column list, so the new row takes that column's default
-            // or NULL. The statement runs on ZKSQL_New through the Hashtable overload of
-            // ExecuteNonQuery, which returns true only when at least one row was inserted.
+            // The statement runs on ZKSQL_New through the Hashtable overload of ExecuteNonQuery,
+            // which returns true only when at least one row was inserted.
             string sql = @"insert into [dbo].[t_zk_device]
                            ([devicename]
                            ,[deviceaname]
@@ -226,6 +225,7 @@ namespace ZK_DAL
                            ,[devicenameplate]
                            ,[deviceparameter]
                            ,[devicestate]
+                           ,[deviceownerid]
                            ,[deviceprojectid]
                            ,[deviceroadid]
                            ,[createdatetime]
@@ -241,6 +241,7 @@ namespace ZK_DAL
                            ,@devicenameplate -- nvarchar(50)
                            ,@deviceparameter -- nvarchar(500)
                            ,@devicestate -- nvarchar(50)
+                           ,@deviceownerid -- int
                            ,@deviceprojectid -- int
                            ,@deviceroadid -- int
                            ,@createdatetime -- datetime
@@ -260,6 +261,7 @@ namespace ZK_DAL
             paramsHashtable.Add("devicenameplate", Device_Entity.DEVICENAMEPLATE);
             paramsHashtable.Add("deviceparameter", Device_Entity.DEVICEPARAMETER);
             paramsHashtable.Add("devicestate", Device_Entity.DEVICESTATE);
+            paramsHashtable.Add("deviceownerid", Device_Entity.DEVICEOWNERID);
             paramsHashtable.Add("deviceprojectid", Device_Entity.DEVICEPROJECTID);
             paramsHashtable.Add("deviceroadid", Device_Entity.DEVICEROADID);
             paramsHashtable.Add("createdatetime", Device_Entity.CREATEDATETIME);
@@ -400,12 +402,12 @@ namespace ZK_DAL
                     where [devicename] = @devicename
                      or [deviceaname] = @deviceaname
                      or [devicenameplate] = @devicenameplate";
-            // Null fields are sent as "" rather than DBNull, so a null field matches rows whose
-            // column holds an empty string instead of matching nothing.
+            // Null or empty fields are sent as DBNull, so they match nothing rather than other
+            // rows whose column is empty.
             return DataBaseHelper.GetDataTable(sql,
-                new SqlParameter("@devicename", (object)Device_Entity.DEVICENAME ?? ""),
-                new SqlParameter("@deviceaname", (object)Device_Entity.DEVICEANAME ?? ""),
-                new SqlParameter("@devicenameplate", (object)Device_Entity.DEVICENAMEPLATE ?? ""));
+                new SqlParameter("@devicename", string.IsNullOrEmpty(Device_Entity.DEVICENAME) ? (object)DBNull.Value : Device_Entity.DEVICENAME),
+                new SqlParameter("@deviceaname", string.IsNullOrEmpty(Device_Entity.DEVICEANAME) ? (object)DBNull.Value : Device_Entity.DEVICEANAME),
+                new SqlParameter("@devicenameplate", string.IsNullOrEmpty(Device_Entity.DEVICENAMEPLATE) ? (object)DBNull.Value : Device_Entity.DEVICENAMEPLATE));
         }
 
     }

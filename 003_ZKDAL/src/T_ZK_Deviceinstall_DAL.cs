@@ -25,9 +25,8 @@ namespace ZK_DAL
         /// <returns></returns>
         public DataTable Get_DeviceInstall_Table_NewDB()
         {
-            // This is the same query and the same GetDataTable call as Get_DeviceInstall_Table.
-            // Nothing here is specific to the new database.
-            return Get_DeviceInstall_Table();
+            // The same query as Get_DeviceInstall_Table, read through ZKSQL_New.
+            return DataBaseHelper.GetDataTable(@"select * from t_zk_deviceinstall", true);
         }
         /// <summary>
         /// 取出 设备安装表 中 指定 设备ID 的信息 数据

@@ -134,8 +134,7 @@ namespace ZK_DAL
         /// <returns></returns>
         public bool Update_Single_All_Data(T_ZK_NetDevice_Entity _NetDevice_Entity)
         {
-            // Rows are matched by deviceid, type and state, not by netdeviceid, so every network
-            // device sharing all three is overwritten.
+            // The row is matched by netdeviceid, so only this network device is overwritten.
             string _sql = @"update [dbo].[t_zk_netdevice]
                            set [netdevicename] = @netdevicename
                               ,[netdevicetype] = @netdevicetype
@@ -153,10 +152,9 @@ namespace ZK_DAL
                               ,[updatetime] = @updatetime
                               ,[updateuserid] = @updateuserid
                               ,[flag] = @flag  
-                        where [deviceid] = @deviceid  
-                        and [netdevicetype]= @netdevicetype  
-                        and [netdevicestate] = @netdevicestate";
+                        where [netdeviceid] = @netdeviceid";
             Hashtable _ht = new Hashtable();
+            _ht.Add("netdeviceid", _NetDevice_Entity.NetDeviceId);
             _ht.Add("netdevicename", _NetDevice_Entity.NetDeviceName);
             _ht.Add("netdevicetype", _NetDevice_Entity.NetDeviceType);
             _ht.Add("netdevicemodel", _NetDevice_Entity.NetDeviceModel);
@@ -166,11 +164,8 @@ namespace ZK_DAL
             _ht.Add("netdevicesim", _NetDevice_Entity.NetDeviceSIM);
             _ht.Add("netdeviceownerid", _NetDevice_Entity.NetDeviceOwnerId);
             _ht.Add("netdeviceprojectid", _NetDevice_Entity.NetDeviceProjectId);
-            // deviceid is bound only for the where clause; its set line is commented out, so the
-            // owning device never changes.
+            // deviceid's set line is commented out, so the owning device never changes.
             _ht.Add("deviceid", _NetDevice_Entity.DeviceId);
-            // netdevicetype and netdevicestate appear in both set and where with the same value,
-            // so an update cannot move a row to another type or state.
             _ht.Add("netdevicestate", _NetDevice_Entity.NetDeviceState);
             _ht.Add("updatetime", _NetDevice_Entity.UpdateTime);
             _ht.Add("updateuserid", _NetDevice_Entity.UpdateUserId);

@@ -207,13 +207,13 @@ namespace ZK_DAL
         /// <summary>
         /// Turns a comma-separated id string into a list of plain integers. Example: " '3', \"7\",
         /// x ,12" becomes "3,7,12". Parts that do not parse are dropped without error. Null, empty,
-        /// or input where no part parses gives an empty string, which leaves the caller's
-        /// parentheses empty.
+        /// or input where no part parses gives a subquery with no rows, so IN matches no project
+        /// and NOT IN matches every project.
         /// </summary>
         private static string ToIdList(string in_str)
         {
             if (string.IsNullOrEmpty(in_str))
-                return string.Empty;
+                return "select 0 where 1 = 0";
             var ids = new System.Collections.Generic.List<int>();
             foreach (string part in in_str.Split(','))
             {
@@ -225,7 +225,7 @@ namespace ZK_DAL
             }
             // Invariant culture keeps each number in plain digit form whatever the thread culture
             // is.
-            return string.Join(",", ids.Select(i => i.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+            return ids.Count == 0 ? ToIdList(null) : string.Join(",", ids.Select(i => i.ToString(System.Globalization.CultureInfo.InvariantCulture)));
         }
 
 
@@ -495,7 +495,7 @@ namespace ZK_DAL
         {
             // createdatetime, createuserid and flag are not in the set list, so this update never
             // changes the creator fields or the deletion flag. The row is chosen by the entity's
-            // ProjectId.
+            // ProjectId. Unset times (DateTime.MinValue) are written as NULL, as on insert.
             string strSql = @"update [dbo].[t_zk_project]
                            set [projectname] = @projectname   -- nvarchar(50)
                               ,[projectaname] = @projectaname -- nvarchar(50)
@@ -527,7 +527,7 @@ namespace ZK_DAL
             para.Add("projectaname", PROJECT_Entity.ProjectAName);
             para.Add("projecttype", PROJECT_Entity.ProjectType);
             para.Add("ownerid", PROJECT_Entity.OwnerId);
-            para.Add("producetime", PROJECT_Entity.ProduceTime);
+            para.Add("producetime", PROJECT_Entity.ProduceTime == DateTime.MinValue ? (object)System.DBNull.Value : PROJECT_Entity.ProduceTime);
             para.Add("projectstate", PROJECT_Entity.ProjectState);
             para.Add("projectmanager", PROJECT_Entity.ProjectManager);
             para.Add("installmanager", PROJECT_Entity.InstallManager);
@@ -535,14 +535,14 @@ namespace ZK_DAL
             para.Add("projectamount", PROJECT_Entity.ProjectAmount);
             para.Add("distance", PROJECT_Entity.Distance);
             para.Add("assignstyle", PROJECT_Entity.AssignStyle);
-            para.Add("deploytime", PROJECT_Entity.DeployTime);
-            para.Add("checktime", PROJECT_Entity.CheckTime);
+            para.Add("deploytime", PROJECT_Entity.DeployTime == DateTime.MinValue ? (object)System.DBNull.Value : PROJECT_Entity.DeployTime);
+            para.Add("checktime", PROJECT_Entity.CheckTime == DateTime.MinValue ? (object)System.DBNull.Value : PROJECT_Entity.CheckTime);
             para.Add("contractnumber", PROJECT_Entity.ContractNumber);
             para.Add("projectnumber", PROJECT_Entity.ProjectNumber);
             para.Add("lightdesign", PROJECT_Entity.LightDesign);
             para.Add("uselife", PROJECT_Entity.UseLife);
             para.Add("expirationdate", PROJECT_Entity.ExpirationDate);
-            para.Add("expendtime", PROJECT_Entity.ExpendTime);
+            para.Add("expendtime", PROJECT_Entity.ExpendTime == DateTime.MinValue ? (object)System.DBNull.Value : PROJECT_Entity.ExpendTime);
             para.Add("admindivision", PROJECT_Entity.AdminDivision);
             para.Add("updatetime", PROJECT_Entity.UpdateTime);
             para.Add("updateuserid", PROJECT_Entity.UpdateUserId);

@@ -107,8 +107,9 @@ namespace ZK_DAL
             if (resultTable.Rows.Count > 0)
             {
                 StringBuilder sbuilder = new StringBuilder("");
-                // A single "禁止" row turns accesstype to "禁止" for the whole list, including names
-                // gathered from "允许" rows.
+                // "禁止" names are gathered apart and looked up as "禁止" only when no table is
+                // "允许".
+                StringBuilder denyBuilder = new StringBuilder("");
                 string accesstype = "允许";
                 foreach (DataRow row in resultTable.Rows)
                 {
@@ -147,7 +148,6 @@ namespace ZK_DAL
                             }
                             else if ("禁止" == row["ritemlevel"].ToString().Trim())
                             {
-                                accesstype = "禁止";
                                 ritem = ritem.Substring(1);
                                 ritem = ritem.ToUpper();
                                 int lastUpper = -1;
@@ -161,7 +161,7 @@ namespace ZK_DAL
                                 if (lastUpper >= 0)
                                 {
                                     lastUpper++;
-                                    sbuilder.Append(ritem.Substring(0, lastUpper) +
+                                    denyBuilder.Append(ritem.Substring(0, lastUpper) +
                                                              "|");
                                 }
                             }
@@ -175,6 +175,11 @@ namespace ZK_DAL
                     }
                 }
 
+                if (sbuilder.Length == 0)
+                {
+                    accesstype = "禁止";
+                    sbuilder = denyBuilder;
+                }
                 // 拼接成字符串
                 if (sbuilder.Length > 0)
                 {
@@ -204,9 +209,10 @@ namespace ZK_DAL
             if (resultTable.Rows.Count > 0)
             {
                 // Maps each table name to its column parts, each ending in "|", e.g. "ABC" ->
-                // "名称|编号|".
+                // "名称|编号|". "禁止" parts are gathered apart and used for a table with no "允许"
+                // part.
                 Dictionary<string, string> TableANameAndColumnName = new Dictionary<string, string>();
-                string accesstype = "允许";
+                Dictionary<string, string> TableANameAndDenyColumnName = new Dictionary<string, string>();
                 foreach (DataRow row in resultTable.Rows)
                 {
                     if (row["ritem"] != DBNull.Value && row["ritem"] != null)
@@ -256,9 +262,6 @@ namespace ZK_DAL
                             }
                             else if ("禁止" == row["ritemlevel"].ToString().Trim())
                             {
-                                // As with tables, one "禁止" row sets the access type used for every
-                                // table in the result.
-                                accesstype = "禁止";
                                 // '作用范围'通过首字母得到了，现在扫掉
                                 ritem = ritem.Substring(1);
 
@@ -278,14 +281,14 @@ namespace ZK_DAL
                                 {
                                     lastUpper++;
                                     string tablename = ritem.Substring(0, lastUpper);
-                                    if (TableANameAndColumnName.Keys.Contains(tablename))
+                                    if (TableANameAndDenyColumnName.Keys.Contains(tablename))
                                     {
-                                        TableANameAndColumnName[tablename] = TableANameAndColumnName[tablename] +
+                                        TableANameAndDenyColumnName[tablename] = TableANameAndDenyColumnName[tablename] +
                                                                              ritem.Substring(lastUpper) + "|";
                                     }
                                     else
                                     {
-                                        TableANameAndColumnName.Add(tablename, ritem.Substring(lastUpper) + "|");
+                                        TableANameAndDenyColumnName.Add(tablename, ritem.Substring(lastUpper) + "|");
                                     }
                                 }
                             }
@@ -298,15 +301,17 @@ namespace ZK_DAL
                 }
 
                 // 把字典的key 转换成 tableaname(str->str)
-                if (TableANameAndColumnName.Keys.Count > 0)
+                if (TableANameAndColumnName.Keys.Count + TableANameAndDenyColumnName.Keys.Count > 0)
                 {
                     Dictionary<string, List<string>> result = new Dictionary<string, List<string>>();
-                    foreach (string item_tablename in TableANameAndColumnName.Keys)
+                    foreach (string item_tablename in TableANameAndColumnName.Keys.Union(TableANameAndDenyColumnName.Keys))
                     {
+                        string accesstype = TableANameAndColumnName.Keys.Contains(item_tablename) ? "允许" : "禁止";
+                        string columnNames = "允许" == accesstype ? TableANameAndColumnName[item_tablename] : TableANameAndDenyColumnName[item_tablename];
                         // The result key is the resource table name from the lookup, not the name
                         // parsed from ritem.
                         string resourceTableName = new T_ZK_RESOURCE_DAL().Get_RESOURCE_TableName_By_TableAName(item_tablename);
-                        List<string> cFieldList = new T_ZK_COLUMN_DAL().Get_RESOURCE_Table_By_TableAName_List(resourceTableName, TableANameAndColumnName[item_tablename],accesstype);
+                        List<string> cFieldList = new T_ZK_COLUMN_DAL().Get_RESOURCE_Table_By_TableAName_List(resourceTableName, columnNames,accesstype);
                         // Two parsed names that map to the same resource table make Add throw on
                         // the duplicate key.
                         result.Add(resourceTableName, cFieldList);
@@ -330,7 +335,9 @@ namespace ZK_DAL
             if (resultTable.Rows.Count > 0)
             {
                 Dictionary<string, string> TableANameAndColumnName = new Dictionary<string, string>();
-                string accesstype = "允许";
+                // The level of each row value, keyed by table name + "|" + value; "禁止" wins over
+                // "允许" for a value listed both ways.
+                Dictionary<string, string> accesstype = new Dictionary<string, string>();
                 foreach (DataRow row in resultTable.Rows)
                 {
                     if (row["ritem"] != DBNull.Value && row["ritem"] != null)
@@ -364,6 +371,8 @@ namespace ZK_DAL
                                 {
                                     lastUpper++;
                                     string tablename = ritem.Substring(0, lastUpper);
+                                    if (!accesstype.ContainsKey(tablename + "|" + ritem.Substring(lastUpper)))
+                                        accesstype[tablename + "|" + ritem.Substring(lastUpper)] = "允许";
                                     if (TableANameAndColumnName.Keys.Contains(tablename))
                                     {
                                         TableANameAndColumnName[tablename] = TableANameAndColumnName[tablename] +
@@ -377,7 +386,6 @@ namespace ZK_DAL
                             }
                             else if ("禁止" == row["ritemlevel"].ToString().Trim())
                             {
-                                accesstype = "禁止";
                                 // '作用范围'通过首字母得到了，现在扫掉
                                 ritem = ritem.Substring(1);
 
@@ -397,6 +405,7 @@ namespace ZK_DAL
                                 {
                                     lastUpper++;
                                     string tablename = ritem.Substring(0, lastUpper);
+                                    accesstype[tablename + "|" + ritem.Substring(lastUpper)] = "禁止";
                                     if (TableANameAndColumnName.Keys.Contains(tablename))
                                     {
                                         TableANameAndColumnName[tablename] = TableANameAndColumnName[tablename] +
@@ -431,8 +440,7 @@ namespace ZK_DAL
                         {
                             if (!string.IsNullOrEmpty(item))
                             {
-                                // Add throws if the same row value is listed twice for one table.
-                                vItemDictionary.Add(item, accesstype);
+                                vItemDictionary[item] = accesstype[item_tablename + "|" + item];
                             }
                         }
                         // Tables with no non-empty row values are left out of the result.

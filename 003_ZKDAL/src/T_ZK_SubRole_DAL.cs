@@ -207,6 +207,9 @@ namespace ZK_DAL
             }
 
             SqlTransaction transaction = null;
+            // Cleared once the items are committed; until then the sub-role row written above is
+            // deleted again in finally, so a failed save leaves no sub-role without its items.
+            bool remove_subrole = true;
             try
             {
                 int rowCount = 0;
@@ -224,6 +227,7 @@ namespace ZK_DAL
                 if (rowCount == cmds.Length)
                 {
                     transaction.Commit();
+                    remove_subrole = false;
                     return "添加成功！";
                 }
                 else
@@ -234,21 +238,28 @@ namespace ZK_DAL
             }
             catch (SqlException se)
             {
-                // If Open or BeginTransaction threw, transaction is still null here and Rollback
-                // raises a NullReferenceException out of the catch; the finally block still closes
-                // the connection.
-                transaction.Rollback();
+                // If Open or BeginTransaction threw, transaction is still null and there is nothing
+                // to roll back; the finally block still closes the connection.
+                if (transaction != null)
+                    transaction.Rollback();
                 return se.Message;
             }
             catch (Exception ex)
             {
-                transaction.Rollback();
+                if (transaction != null)
+                    transaction.Rollback();
                 return ex.Message;
             }
             finally
             {
                 // 最后执行关闭连接
                 con.Close();
+                if (remove_subrole)
+                {
+                    Hashtable hashtable = new Hashtable();
+                    hashtable.Add("subrolename", _SubRole_Entity.SUBROLENAME);
+                    DataBaseHelper.ExecuteNonQuery("delete from [dbo].[t_zk_subrole] where subrolename = @subrolename", hashtable);
+                }
             }
         }
 
@@ -260,10 +271,10 @@ namespace ZK_DAL
         /// <returns></returns>
         public string Update_SubRole_and_SubRole_C_Data_Transaction(T_ZK_SubRole_Entity _SubRole_Entity, T_ZK_SubRole_C_Entity[] _SubRole_C_Entity)
         {
-            // 检查子角色名是否存在
-            bool subrolename_hadha = this.Has_SubRoleName(_SubRole_Entity.SUBROLENAME);
-            // Update goes the other way: the name must already exist, because the item rows are
-            // keyed by the id found through that name.
+            // 检查子角色是否存在
+            // Update goes the other way: the sub-role must already exist. It is found by the
+            // entity's id, so a renamed sub-role keeps its items.
+            bool subrolename_hadha = this.Get_SubRole_Table_By_SubRoleId(_SubRole_Entity.SUBROLEID.ToString()).Rows.Count > 0;
             if (!subrolename_hadha)
             {
                 return "该子角色名不存在！";
@@ -286,8 +297,8 @@ namespace ZK_DAL
             SqlCommand[] cmds = new SqlCommand[_SubRole_C_Entity.Length];
 
             T_ZK_SUBROLE_C_DAL subrole_c_dal = new T_ZK_SUBROLE_C_DAL();
-            // Looked up once here, unlike the insert path, and reused for every item.
-            int subroleid = Get_SubRoleId(_SubRole_Entity.SUBROLENAME);
+            // Taken from the entity, unlike the insert path, and reused for every item.
+            int subroleid = _SubRole_Entity.SUBROLEID;
             // 循环赋值
             for (int i = 0; i < cmds.Length; i++)
             {
@@ -379,12 +390,14 @@ namespace ZK_DAL
             }
             catch (SqlException se)
             {
-                transaction.Rollback();
+                if (transaction != null)
+                    transaction.Rollback();
                 return se.Message;
             }
             catch (Exception ex)
             {
-                transaction.Rollback();
+                if (transaction != null)
+                    transaction.Rollback();
                 return ex.Message;
             }
             finally

@@ -54,7 +54,8 @@ namespace ZK_DAL
                 dr_State["projectid"] = Convert.ToInt32(dr["projectid"]);
                 dr_State["yearMonth"] = Convert.ToString(dr["yearMonth"]);
                 dr_State["device"] = Convert.ToString(dr["device"]);
-                dr_State["regbuff_0019"] = Convert.ToString(dr["regbuff_0019"]);
+                // The buffer is shown as hex digits, e.g. bytes 0x01 0x20 as "0120".
+                dr_State["regbuff_0019"] = Byte_String_Convert.ToHexString(dr["regbuff_0019"] as byte[]);
 
                 // regbuff_0019 must hold binary data; a NULL value makes this cast throw
                 // InvalidCastException.

@@ -89,11 +89,16 @@ namespace ZK.Tests
             Assert.True(id > 0);
             Assert.Equal(-1, bll.GetComponentid_By_Deviceid_AND_Componenttype(device.ToString(), "灯"));
 
+            // Only the component with the entity's id changes, also when its state changes.
+            Assert.True(bll.Set_Component_Add_Data(NewComponent(device, "风机", null)));
             var changed = NewComponent(device, "风机", null);
+            changed.Componentid = id;
             changed.Componentmodel = "M-新";
+            changed.Componentstate = "备用";
             Assert.True(bll.Set_Component_Modify_Data(changed));
-            DataTable part = bll.Get_COMPONENT_Table_PartColumn(device.ToString(), "风机", "正常");
+            DataTable part = bll.Get_COMPONENT_Table_PartColumn(device.ToString(), "风机", "备用");
             Assert.Equal("M-新", part.Rows.Cast<DataRow>().Single()["componentmodel"]);
+            Assert.Equal("M-风机", bll.Get_COMPONENT_Table_PartColumn(device.ToString(), "风机", "正常").Rows.Cast<DataRow>().Single()["componentmodel"]);
             Assert.Equal(DBNull.Value, Db.Scalar("select netdeviceid from t_zk_component where componentid = @p0", id));
         }
 
@@ -166,9 +171,12 @@ namespace ZK.Tests
             Assert.Equal("", dal.Has_Or_Get_NetDeviceId(mac, "上位机", "停用"));
             Assert.Equal("", dal.Has_Or_Get_NetDeviceId_By_NewMAC(mac, mac, "上位机", "正常"));
             Assert.Equal(id, dal.Has_Or_Get_NetDeviceId_By_NewMAC(Db.Unique("N"), mac, "上位机", "正常"));
+            string sibling = dal.Insert_Single_All_Data(entity);
+            entity.NetDeviceId = int.Parse(id);
             entity.NetDeviceModel = "G2";
             Assert.True(dal.Update_Single_All_Data(entity));
-            Assert.Equal("G2", dal.Get_NetDevice_Table_PartColumn(device.ToString(), "上位机", "正常").Rows[0]["netdevicemodel"]);
+            Assert.Equal("G2", dal.Get_NetDevice_Table_By_NetDeviceId(id, "上位机", "正常").Rows[0]["netdevicemodel"]);
+            Assert.Equal("G1", dal.Get_NetDevice_Table_By_NetDeviceId(sibling, "上位机", "正常").Rows[0]["netdevicemodel"]);
         }
     }
 }

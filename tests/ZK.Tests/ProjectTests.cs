@@ -39,14 +39,17 @@ namespace ZK.Tests
             Assert.Equal(name + "简", dal.Get_PROJECT_Name_Aname_By_ProjectId(id.ToString()).Rows[0]["projectaname"]);
             Assert.Equal(name + "简", dal.Get_PROJECT_ProjectAname_In_NewDB("'" + id + "',-1").Rows.Cast<DataRow>().Single()["projectaname"]);
             Assert.DoesNotContain(dal.Get_PROJECT_ProjectAname_NotIn_NewDB(id.ToString()).Rows.Cast<DataRow>(), r => r["projectaname"].ToString() == name + "简");
+            Assert.Empty(dal.Get_PROJECT_ProjectAname_In_NewDB("x").Rows.Cast<DataRow>());
+            Assert.Contains(dal.Get_PROJECT_ProjectAname_NotIn_NewDB("").Rows.Cast<DataRow>(), r => r["projectaname"].ToString() == name + "简");
 
             var changed = NewProject(name);
             changed.ProjectId = id;
             changed.OwnerId = owner;
-            changed.DeployTime = changed.CheckTime = changed.ExpendTime = new DateTime(2012, 1, 1);
+            changed.DeployTime = changed.ExpendTime = new DateTime(2012, 1, 1);
             changed.ProjectState = "竣工";
             Assert.True(dal.Update_Single_All_Data(changed));
             Assert.Equal("竣工", dal.Get_Project_Data_By_ProjectId(id.ToString()).Rows[0]["projectstate"]);
+            Assert.Equal(DBNull.Value, dal.Get_Project_Data_By_ProjectId(id.ToString()).Rows[0]["checktime"]);
         }
 
         [Fact]

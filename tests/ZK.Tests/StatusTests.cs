@@ -104,6 +104,8 @@ namespace ZK.Tests
             Assert.Equal(0, row["regbuff_0019_9_month_count"]);
             Assert.Equal("101010", row["admindivision"]);
             Assert.Equal((60f + 1035f) / 2, (float)row["yesterday_Fan_Avg"]);
+            DataRow record = new V_Warning_0019_Bug_Record_DAL().GetWarning_0019_Bug_Record_WhereCurrentMonth_Convert().Rows.Cast<DataRow>().Single(r => (string)r["device"] == other);
+            Assert.Equal("0120", record["regbuff_0019"]);
         }
     }
 }

@@ -123,6 +123,12 @@ namespace ZK.Tests
             };
             Assert.Equal("添加成功！", bll.Add_SubRole_and_SubRole_C_Data(NewSubRole(name, user), items));
             Assert.Equal("该子角色名已经存在！", bll.Add_SubRole_and_SubRole_C_Data(NewSubRole(name, user), items));
+            // An item that cannot be written leaves no sub-role behind, so the name can be used again.
+            string failed = Db.Unique("失败");
+            var bad = new[] { new T_ZK_SubRole_C_Entity { RITEM = "TABC", RITEMTYPE = new string('表', 60), RITEMLEVEL = "允许" } };
+            Assert.NotEqual("添加成功！", bll.Add_SubRole_and_SubRole_C_Data(NewSubRole(failed, user), bad));
+            Assert.False(new T_ZK_SUBROLE_DAL().Has_SubRoleName(failed));
+            Assert.Equal("添加成功！", bll.Add_SubRole_and_SubRole_C_Data(NewSubRole(failed, user), items));
             int id = new T_ZK_SUBROLE_DAL().Get_SubRoleId(name);
             Assert.Equal(2, new T_ZK_SUBROLE_C_DAL().Get_SubRole_C_Table_By_SubRoleId(id.ToString()).Rows.Count);
 
@@ -132,7 +138,8 @@ namespace ZK.Tests
             Assert.Equal(DBNull.Value, list.Rows[0]["subroleid"]);
             Assert.Contains(list.Rows.Cast<DataRow>(), r => r["subrolename"].ToString() == name);
 
-            var modified = NewSubRole(name, user);
+            string renamed = Db.Unique("改名");
+            var modified = NewSubRole(renamed, user);
             modified.SUBROLEID = id;
             var newItems = new[]
             {
@@ -143,6 +150,7 @@ namespace ZK.Tests
             var saved = new T_ZK_SUBROLE_C_DAL().Get_SubRole_C_Table_By_SubRoleId(id.ToString()).Rows.Cast<DataRow>().ToDictionary(r => (string)r["ritem"], r => (string)r["ritemlevel"]);
             Assert.Equal(3, saved.Count);
             Assert.Equal("禁止", saved["TABC"]);
+            Assert.Equal(renamed, bll.Get_SubRole_Data_By_SubRoleId(id.ToString()).Rows[0]["subrolename"]);
             Assert.Equal("该子角色名不存在！", bll.Modify_SubRole_and_SubRole_C_Data(NewSubRole(Db.Unique("无"), user), newItems));
         }
 
@@ -158,11 +166,22 @@ namespace ZK.Tests
             var dal = new T_ZK_SUBROLE_C_DAL();
             foreach (string item in new[] { "T" + code, "C" + code + "01", "V" + code + "5" })
                 Assert.True(dal.Insert_Single_All_Data(new T_ZK_SubRole_C_Entity { SUBROLEID = subrole, RITEM = item, RITEMLEVEL = "允许", CREATEDATETIME = DateTime.Now, UPDATETIME = DateTime.Now, FLAG = "0" }));
+            // A second table denied: its own items are "禁止", the allowed ones above stay "允许".
+            string denied = Letters(), deniedTable = "t_" + denied.ToLower();
+            Db.Scalar("insert into t_zk_resource (tablename, tabelcname, tableaname) values (@p0, N'禁用表', @p1)", deniedTable, denied);
+            Db.Scalar("insert into t_zk_column (tablename, columnname, columnaname) values (@p0, N'roadname', N'01')", deniedTable);
+            Db.Scalar("insert into t_zk_column (tablename, columnname, columnaname) values (@p0, N'roadmemo', N'02')", deniedTable);
+            foreach (string item in new[] { "T" + denied, "C" + denied + "02", "V" + denied + "6" })
+                Assert.True(dal.Insert_Single_All_Data(new T_ZK_SubRole_C_Entity { SUBROLEID = subrole, RITEM = item, RITEMLEVEL = "禁止", CREATEDATETIME = DateTime.Now, UPDATETIME = DateTime.Now, FLAG = "0" }));
 
             Assert.Equal(1, dal.Get_SubRole_C_Count_Where_SubRoleId_AND_Ritem(subrole.ToString(), "T" + code));
             Assert.Equal("受控表", dal.Get_Enable_Table_From_Resource_By_Ritem(subrole.ToString()).Rows.Cast<DataRow>().Single()["tabelcname"]);
-            Assert.Equal(new List<string> { "devicename" }, dal.Get_Enable_Column_From_Resource_By_Ritem(subrole.ToString())[table]);
-            Assert.Equal("允许", dal.Get_Enable_Rows_From_Resource_By_Ritem(subrole.ToString())[table]["5"]);
+            var columns = dal.Get_Enable_Column_From_Resource_By_Ritem(subrole.ToString());
+            Assert.Equal(new List<string> { "devicename" }, columns[table]);
+            Assert.Equal(new List<string> { "roadname" }, columns[deniedTable]);
+            var rows = dal.Get_Enable_Rows_From_Resource_By_Ritem(subrole.ToString());
+            Assert.Equal("允许", rows[table]["5"]);
+            Assert.Equal("禁止", rows[deniedTable]["6"]);
             Assert.Null(dal.Get_Enable_Table_From_Resource_By_Ritem("-1"));
 
             dal.Insert_Single_All_Data(new T_ZK_SubRole_C_Entity { SUBROLEID = subrole, RITEM = "T" + code, RITEMLEVEL = "只读", CREATEDATETIME = DateTime.Now, UPDATETIME = DateTime.Now, FLAG = "0" });
