@@ -151,7 +151,7 @@ namespace ZK_DAL
                 {
                     ht.Add(key, DBNull.Value);
                 }
-                else ht.Add(key, Convert.ToDateTime(value));
+                else ht.Add(key, value);
             }
             else if (value.GetType() == typeof(Int32))
             {
@@ -162,7 +162,7 @@ namespace ZK_DAL
                 {
                     ht.Add(key, DBNull.Value);
                 }
-                else ht.Add(key, (Int32)value);
+                else ht.Add(key, value);
             }
             else if (value.GetType() == typeof(decimal))
             {
@@ -172,7 +172,7 @@ namespace ZK_DAL
                 {
                     ht.Add(key, DBNull.Value);
                 }
-                else ht.Add(key, (decimal)value);
+                else ht.Add(key, value);
             }
             else if (value.GetType() == typeof(string))
             {
@@ -180,7 +180,7 @@ namespace ZK_DAL
                 // written as an empty string.
                 if (!string.IsNullOrEmpty(value.ToString()))
                 {
-                    ht.Add(key, value.ToString());
+                    ht.Add(key, value);
                 }
                 else ht.Add(key, DBNull.Value);
             }
