@@ -55,8 +55,7 @@ namespace ZK_BLL
         {
             // The state filter takes values such as Used, Reserved, Delete or Activate-Onused, and
             // the table is returned without any change.
-            DataTable tb = new T_ZK_COMPONENT_DAL().Get_COMPONENT_Table_PartColumn(_Deviceid, _Componenttype, _ComponentState);
-            return tb;
+            return new T_ZK_COMPONENT_DAL().Get_COMPONENT_Table_PartColumn(_Deviceid, _Componenttype, _ComponentState);
         }
         #endregion
 

@@ -23,8 +23,7 @@ namespace ZK_BLL
         public DataTable GetTreeTableAllData()
         {
             // A fresh DAL object on each call; the full tree table is returned unchanged.
-            TreeTableDAL _DAL = new TreeTableDAL();
-            return _DAL.GetTreeTableAllData();
+            return new TreeTableDAL().GetTreeTableAllData();
         }
         #endregion
 
@@ -37,8 +36,7 @@ namespace ZK_BLL
         public DataTable Get_Area_Part_Data()
         {
             // Only part of the Area columns, for the parameter-control tree menu.
-            TreeTableDAL _DAL = new TreeTableDAL();
-            return _DAL.Get_Area_Part_Data();
+            return new TreeTableDAL().Get_Area_Part_Data();
         }
         #endregion
 

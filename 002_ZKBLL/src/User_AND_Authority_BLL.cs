@@ -78,7 +78,7 @@ namespace ZK_BLL
             // on a value that is not numeric.
             _T_ZK_USER_Entity.USERID = drTarget["userid"] == DBNull.Value ? 0 : int.Parse(drTarget["userid"].ToString());
             _T_ZK_USER_Entity.USERNAME = drTarget["username"] == DBNull.Value ? "" : drTarget["username"].ToString();
-            _T_ZK_USER_Entity.USERNAME2 = drTarget["username2"] == DBNull.Value ? "" : drTarget["username2"].ToString(); ;
+            _T_ZK_USER_Entity.USERNAME2 = drTarget["username2"] == DBNull.Value ? "" : drTarget["username2"].ToString();
             // The password is copied as stored; this method does no hashing or comparison.
             _T_ZK_USER_Entity.USERPWD = drTarget["userpwd"] == DBNull.Value ? "" : drTarget["userpwd"].ToString();
             _T_ZK_USER_Entity.USERSTATE = drTarget["userstate"] == DBNull.Value ? "" : drTarget["userstate"].ToString();
@@ -227,8 +227,7 @@ namespace ZK_BLL
         {
             // Returns the raw content string, without the conversion applied in
             // Get_Authority_Data.
-            string strAuthority = new T_ZK_Authority_DAL().Get_Single_AuthorityContent(_userAuthorityId);
-            return strAuthority;
+            return new T_ZK_Authority_DAL().Get_Single_AuthorityContent(_userAuthorityId);
         }
         #endregion
 

@@ -126,12 +126,10 @@ namespace ZK_DAL
                     }
                     else
                     {
-                        int tempCount = 0;
                         // For street lights, the warning count is the number of matching device
                         // rows (tempView.Count), not a summed value. Two devices with faults give
                         // 2.
-                        int.TryParse(tempView.Count.ToString(), out tempCount);
-                        myRow["warn_streetLight_num"] = tempCount;//告警总数
+                        myRow["warn_streetLight_num"] = tempView.Count;//告警总数
                     }
                 }
 

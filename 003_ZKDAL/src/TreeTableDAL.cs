@@ -19,8 +19,7 @@ namespace ZK_DAL
                         order by codeid";
             // All three methods in this class use the same filter: codes above level 2 whose
             // codeid starts with 10, in codeid order. If you change one, check the others.
-            DataTable dt = DataBaseHelper.GetDataTable(sqlstr, true);
-            return dt;
+            return DataBaseHelper.GetDataTable(sqlstr, true);
         }
         /// <summary>
         /// 取出区域信息 数据
@@ -34,8 +33,7 @@ namespace ZK_DAL
                              and codeid like '10%' 
                         order by codeid";
             // Unlike the other two methods, this call leaves out the second GetDataTable argument.
-            DataTable dt = DataBaseHelper.GetDataTable(sqlstr);
-            return dt;
+            return DataBaseHelper.GetDataTable(sqlstr);
         }
 
         /// <summary>
@@ -49,8 +47,7 @@ namespace ZK_DAL
                          where codelevel>2 
                            and codeid like '10%' 
                       order by codeid";
-            DataTable dt = DataBaseHelper.GetDataTable(sqlstr, true);
-            return dt;
+            return DataBaseHelper.GetDataTable(sqlstr, true);
         }
     }
 }

@@ -12,15 +12,13 @@ namespace ZK_DAL
             string date485currentDate = DateTime.Today.AddDays(-1).ToString("yyMMdd");
             // The digits of yyMMdd are read as hex, so 240517 becomes 0x240517, matching the byte
             // layout of the date column used elsewhere.
-            int tempValue485CurrentDate = Convert.ToInt32(date485currentDate, 16);
             SqlParameter parm485CurrentDate = new SqlParameter("@currentDate", SqlDbType.Int);
-            parm485CurrentDate.Value = tempValue485CurrentDate;
+            parm485CurrentDate.Value = Convert.ToInt32(date485currentDate, 16);
 
             // 当前查询客户端时间 减两天
             string date485yesterdayDate = DateTime.Today.AddDays(-2).ToString("yyMMdd");
-            int tempValue485YesterdayDate = Convert.ToInt32(date485yesterdayDate, 16);
             SqlParameter parm485CurrentDateYesterdayDate = new SqlParameter("@yesterdayDate", SqlDbType.Int);
-            parm485CurrentDateYesterdayDate.Value = tempValue485YesterdayDate;
+            parm485CurrentDateYesterdayDate.Value = Convert.ToInt32(date485yesterdayDate, 16);
 
             // 查询数据
             DataSet ds = SqlHelper.ExecuteDataset(DataBaseHelper.connectionstring, CommandType.StoredProcedure, "dbo.UPS_T_ZK_C0075Log_Analysis", parm485CurrentDate, parm485CurrentDateYesterdayDate);

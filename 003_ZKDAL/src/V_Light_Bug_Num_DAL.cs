@@ -11,12 +11,10 @@ namespace ZK_DAL
         /// <returns>返回行列</returns>
         public DataTable Get_V_Light_Bug_Num_orderby_projectid()
         {
-            DataTable myDataTable;
             // Rows are sorted by projectid only, so rows within one project come back in no order
             // this query fixes.
             string sql = "select projectid,bugMonth,C005ALog_count from V_Light_Bug_Num order by projectid";
-            myDataTable = DataBaseHelper.GetDataTable(sql);
-            return myDataTable;
+            return DataBaseHelper.GetDataTable(sql);
         }
         #endregion
 

@@ -20,8 +20,7 @@ namespace ZK_DAL
         {
             // yearMonth is compared as text with the local clock formatted yyyy-MM, so the view
             // must store months the same way: a four-digit year, a dash and a two-digit month.
-            DataTable dt = DataBaseHelper.GetDataTable("select projectid,yearMonth,device,regbuff_0019 from V_Warning_0019_Bug_Record where yearMonth='" + DateTime.Now.ToString("yyyy-MM") + "' order by projectid,device");
-            return dt;
+            return DataBaseHelper.GetDataTable("select projectid,yearMonth,device,regbuff_0019 from V_Warning_0019_Bug_Record where yearMonth='" + DateTime.Now.ToString("yyyy-MM") + "' order by projectid,device");
         }
         /// <summary>
         /// 把Buff占用标志全部为[FF]的记录转换为展示BUG判断依据的表
