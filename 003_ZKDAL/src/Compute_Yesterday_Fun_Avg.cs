@@ -151,14 +151,14 @@ namespace ZK_DAL
                 }
             }
             // The sum is int; each difference lastTime_Fan - firstTime_Fan may be negative.
-            int sumTime2 = 0;
+            int sumTime = 0;
             foreach (struct_Fan _sf in myDictionary.Values)
             {
-                sumTime2 = sumTime2 + (_sf.lastTime_Fan - _sf.firstTime_Fan);
+                sumTime = sumTime + (_sf.lastTime_Fan - _sf.firstTime_Fan);
             }
             if (myDictionary.Count == 0)
                 return 0f;
-            float value = Convert.ToSingle(sumTime2);
+            float value = Convert.ToSingle(sumTime);
             // Example: devices with differences 120 and 60 give 180 / 2 = 90.
             return value / myDictionary.Count;
         }

@@ -101,7 +101,7 @@ namespace ZK_DAL
             }
             // Drops the trailing comma; the list is never empty here because the null or empty
             // check above returns first.
-            string tarbleAnames = sB.ToString().Substring(0, sB.Length - 1);        // 获得格式化字符串
+            string tableANames = sB.ToString().Substring(0, sB.Length - 1);        // 获得格式化字符串
 
             string sql = "";
             // Only the exact texts 允许 (allow, in) and 禁止 (deny, not in) are understood; any other
@@ -118,7 +118,7 @@ namespace ZK_DAL
                           ,[updateuserid]    -- 最后修改人id
                           ,[flag]            -- 删除标志
                       from [dbo].[t_zk_resource]
-                     where [tableaname] in (" + tarbleAnames + ")";
+                     where [tableaname] in (" + tableANames + ")";
             }
             // With not in, a null tableaname in the list makes every comparison unknown, so no
             // rows are returned.
@@ -134,7 +134,7 @@ namespace ZK_DAL
                           ,[updateuserid]    -- 最后修改人id
                           ,[flag]            -- 删除标志
                       from [dbo].[t_zk_resource]
-                     where [tableaname] not in (" + tarbleAnames + ")";
+                     where [tableaname] not in (" + tableANames + ")";
             }
 
             if (sql == "")

@@ -137,10 +137,10 @@ namespace ZK_DAL
         public string Insert_SubRole_and_SubRole_C_Data_Transaction(T_ZK_SubRole_Entity _SubRole_Entity, T_ZK_SubRole_C_Entity[] _SubRole_C_Entity)
         {
             // 检查子角色名是否已经存在
-            bool subrolename_hadha = this.Has_SubRoleName(_SubRole_Entity.SUBROLENAME);
+            bool subrolename_exists = this.Has_SubRoleName(_SubRole_Entity.SUBROLENAME);
             // Checked before anything is written, so a duplicate name returns a message and leaves
             // both tables untouched.
-            if (subrolename_hadha)
+            if (subrolename_exists)
             {
                 return "该子角色名已经存在！";
             }
@@ -274,8 +274,8 @@ namespace ZK_DAL
             // 检查子角色是否存在
             // Update goes the other way: the sub-role must already exist. It is found by the
             // entity's id, so a renamed sub-role keeps its items.
-            bool subrolename_hadha = this.Get_SubRole_Table_By_SubRoleId(_SubRole_Entity.SUBROLEID.ToString()).Rows.Count > 0;
-            if (!subrolename_hadha)
+            bool subrole_exists = this.Get_SubRole_Table_By_SubRoleId(_SubRole_Entity.SUBROLEID.ToString()).Rows.Count > 0;
+            if (!subrole_exists)
             {
                 return "该子角色名不存在！";
             }

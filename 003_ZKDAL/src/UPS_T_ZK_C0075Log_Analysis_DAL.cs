@@ -17,11 +17,11 @@ namespace ZK_DAL
 
             // 当前查询客户端时间 减两天
             string date485yesterdayDate = DateTime.Today.AddDays(-2).ToString("yyMMdd");
-            SqlParameter parm485CurrentDateYesterdayDate = new SqlParameter("@yesterdayDate", SqlDbType.Int);
-            parm485CurrentDateYesterdayDate.Value = Convert.ToInt32(date485yesterdayDate, 16);
+            SqlParameter parm485YesterdayDate = new SqlParameter("@yesterdayDate", SqlDbType.Int);
+            parm485YesterdayDate.Value = Convert.ToInt32(date485yesterdayDate, 16);
 
             // 查询数据
-            DataSet ds = SqlHelper.ExecuteDataset(DataBaseHelper.connectionstring, CommandType.StoredProcedure, "dbo.UPS_T_ZK_C0075Log_Analysis", parm485CurrentDate, parm485CurrentDateYesterdayDate);
+            DataSet ds = SqlHelper.ExecuteDataset(DataBaseHelper.connectionstring, CommandType.StoredProcedure, "dbo.UPS_T_ZK_C0075Log_Analysis", parm485CurrentDate, parm485YesterdayDate);
             return ds.Tables[0];
         }
     }
