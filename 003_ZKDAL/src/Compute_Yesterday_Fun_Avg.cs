@@ -108,11 +108,12 @@ namespace ZK_DAL
 
                     string devicename = drv["device"].ToString();
                     int date = s1.year * 10000 + s1.month * 100 + s1.day;
+                    int latestDate = myDictionary[devicename].year * 10000 + myDictionary[devicename].month * 100 + myDictionary[devicename].day;
                     // A reading from a later date shifts the stored last value into firstTime_Fan
                     // and keeps the new one as lastTime_Fan, with its date as the latest.
-                    if (s1.year > myDictionary[devicename].year || (s1.year == myDictionary[devicename].year && s1.month > myDictionary[devicename].month) || (s1.year == myDictionary[devicename].year && s1.month == myDictionary[devicename].month && s1.day > myDictionary[devicename].day))
+                    if (date > latestDate)
                     {
-                        myDictionary[devicename].firstDate = myDictionary[devicename].year * 10000 + myDictionary[devicename].month * 100 + myDictionary[devicename].day;
+                        myDictionary[devicename].firstDate = latestDate;
                         myDictionary[devicename].year = s1.year;
                         myDictionary[devicename].month = s1.month;
                         myDictionary[devicename].day = s1.day;

@@ -371,8 +371,9 @@ namespace ZK_DAL
                                 {
                                     lastUpper++;
                                     string tablename = ritem.Substring(0, lastUpper);
-                                    if (!accesstype.ContainsKey(tablename + "|" + ritem.Substring(lastUpper)))
-                                        accesstype[tablename + "|" + ritem.Substring(lastUpper)] = "允许";
+                                    string rowKey = tablename + "|" + ritem.Substring(lastUpper);
+                                    if (!accesstype.ContainsKey(rowKey))
+                                        accesstype[rowKey] = "允许";
                                     if (TableANameAndColumnName.Keys.Contains(tablename))
                                     {
                                         TableANameAndColumnName[tablename] = TableANameAndColumnName[tablename] +
