@@ -403,6 +403,7 @@ public class TdsSession
     {
         int n = reader.FieldCount;
         var pgTypes = Enumerable.Range(0, n).Select(reader.GetDataTypeName).ToArray();
+        var kinds = pgTypes.Select(KindOf).ToArray();
         var rows = new List<object[]>();
         while (reader.Read())
         {
@@ -410,15 +411,13 @@ public class TdsSession
             for (int i = 0; i < n; i++)
             {
                 if (reader.IsDBNull(i)) continue;
-                string pgType = pgTypes[i];
-                row[i] = pgType.StartsWith("numeric") ? reader.GetDecimal(i)
-                    : pgType.StartsWith("timestamp") || pgType == "date" ? reader.GetDateTime(i)
+                row[i] = kinds[i] == Kind.Decimal ? reader.GetDecimal(i)
+                    : kinds[i] == Kind.Date ? reader.GetDateTime(i)
                     : reader.GetValue(i);
             }
             rows.Add(row);
         }
 
-        var kinds = new Kind[n];
         var scales = new byte[n];
         var max = new bool[n];
         var w = new BinaryWriter(_out);
@@ -426,23 +425,9 @@ public class TdsSession
         w.Write((ushort)n);
         for (int i = 0; i < n; i++)
         {
-            string pgType = pgTypes[i];
-            kinds[i] = pgType switch
-            {
-                "integer" => Kind.Int,
-                "bigint" => Kind.Long,
-                "smallint" => Kind.Short,
-                "boolean" => Kind.Bit,
-                "double precision" => Kind.Float,
-                "real" => Kind.Real,
-                "bytea" => Kind.Binary,
-                _ when pgType.StartsWith("numeric") => Kind.Decimal,
-                _ when pgType.StartsWith("timestamp") || pgType == "date" => Kind.Date,
-                _ => Kind.Text
-            };
             if (kinds[i] == Kind.Decimal)
             {
-                var typmod = System.Text.RegularExpressions.Regex.Match(pgType, @",\s*(\d+)\)");
+                var typmod = System.Text.RegularExpressions.Regex.Match(pgTypes[i], @",\s*(\d+)\)");
                 scales[i] = typmod.Success ? byte.Parse(typmod.Groups[1].Value)
                     : (byte)rows.Select(r => r[i] is decimal d ? (decimal.GetBits(d)[3] >> 16) & 0xFF : 0).DefaultIfEmpty(0).Max();
             }
@@ -472,36 +457,32 @@ public class TdsSession
             for (int i = 0; i < n; i++)
             {
                 object v = row[i];
+                // A null of a fixed-length type is a zero length; text and binary mark it below.
+                if (v == null && kinds[i] != Kind.Text && kinds[i] != Kind.Binary) { w.Write((byte)0); continue; }
                 switch (kinds[i])
                 {
                     case Kind.Int: case Kind.Long: case Kind.Short:
                         int size = kinds[i] == Kind.Int ? 4 : kinds[i] == Kind.Long ? 8 : 2;
-                        if (v == null) { w.Write((byte)0); break; }
                         w.Write((byte)size);
                         long l = Convert.ToInt64(v);
                         w.Write(BitConverter.GetBytes(l), 0, size);
                         break;
                     case Kind.Bit:
-                        if (v == null) { w.Write((byte)0); break; }
                         w.Write((byte)1); w.Write((byte)((bool)v ? 1 : 0));
                         break;
                     case Kind.Float:
-                        if (v == null) { w.Write((byte)0); break; }
                         w.Write((byte)8); w.Write(Convert.ToDouble(v));
                         break;
                     case Kind.Real:
-                        if (v == null) { w.Write((byte)0); break; }
                         w.Write((byte)4); w.Write(Convert.ToSingle(v));
                         break;
                     case Kind.Date:
-                        if (v == null) { w.Write((byte)0); break; }
                         var dt = (DateTime)v;
                         w.Write((byte)8);
                         w.Write((int)(dt.Date - new DateTime(1900, 1, 1)).TotalDays);
                         w.Write((uint)Math.Round(dt.TimeOfDay.TotalMilliseconds * 3 / 10));
                         break;
                     case Kind.Decimal:
-                        if (v == null) { w.Write((byte)0); break; }
                         decimal d = Math.Round((decimal)v, scales[i], MidpointRounding.AwayFromZero);
                         var unscaled = BigInteger.Parse(Math.Abs(d).ToString("F" + scales[i], CultureInfo.InvariantCulture).Replace(".", ""));
                         var bytes = new byte[16];
@@ -514,7 +495,7 @@ public class TdsSession
                         w.Write((ushort)b.Length); w.Write(b);
                         break;
                     default:
-                        string s = v == null ? null : v is IFormattable f ? f.ToString(null, CultureInfo.InvariantCulture) : v.ToString();
+                        string s = v == null ? null : Convert.ToString(v, CultureInfo.InvariantCulture);
                         if (max[i])
                         {
                             if (s == null) { w.Write(ulong.MaxValue); break; }
@@ -534,4 +515,18 @@ public class TdsSession
         }
         return rows.Count;
     }
+
+    private static Kind KindOf(string pgType) => pgType switch
+    {
+        "integer" => Kind.Int,
+        "bigint" => Kind.Long,
+        "smallint" => Kind.Short,
+        "boolean" => Kind.Bit,
+        "double precision" => Kind.Float,
+        "real" => Kind.Real,
+        "bytea" => Kind.Binary,
+        _ when pgType.StartsWith("numeric") => Kind.Decimal,
+        _ when pgType.StartsWith("timestamp") || pgType == "date" => Kind.Date,
+        _ => Kind.Text
+    };
 }

@@ -85,11 +85,12 @@ public static class Translator
         return result;
     }
 
+    /// <summary>Translates one statement from Split, whose comments are already gone.</summary>
     public static Translated Translate(string statement)
     {
         var result = new Translated();
         var literals = new List<string>();
-        string sql = Mask(StripComments(statement), literals, result.ParameterNames);
+        string sql = Mask(statement, literals, result.ParameterNames);
 
         sql = Regex.Replace(sql, @"\bdb_zk3\.", "", I);
         sql = Regex.Replace(sql, @"\bisnull\s*\(", "coalesce(", I);
@@ -103,7 +104,7 @@ public static class Translator
         sql = Regex.Replace(sql, @"\bbit\b", "boolean", I);
         sql = Regex.Replace(sql, @"\btinyint\b", "smallint", I);
         sql = RewriteCalls(sql, "convert", ConvertCall);
-        sql = RewriteCalls(sql, "count", (args, _) => "count(" + string.Join(",", args) + ")::int");
+        sql = RewriteCalls(sql, "count", args => "count(" + string.Join(",", args) + ")::int");
         sql = CaseAliases(sql);
         sql = Regex.Replace(sql, @"\bas\s+" + Mark + @"(\d+)" + Mark, m =>
             "as \"" + literals[int.Parse(m.Groups[1].Value)].Trim('\'').Replace("\"", "") + "\"", I);
@@ -165,7 +166,7 @@ public static class Translator
     private static bool IsWord(char c) => char.IsLetterOrDigit(c) || c == '_';
 
     /// <summary>Rewrites each call name(args), innermost first.</summary>
-    private static string RewriteCalls(string sql, string name, Func<List<string>, string, string> rewrite)
+    private static string RewriteCalls(string sql, string name, Func<List<string>, string> rewrite)
     {
         var pattern = new Regex(@"(?<![\w\.])" + name + @"\s*\(", I);
         int from = sql.Length;
@@ -177,7 +178,7 @@ public static class Translator
             int open = m.Index + m.Length - 1;
             int close = MatchingParen(sql, open);
             var args = SplitTopLevel(sql.Substring(open + 1, close - open - 1));
-            string replacement = rewrite(args, sql);
+            string replacement = rewrite(args);
             sql = sql.Substring(0, m.Index) + replacement + sql.Substring(close + 1);
             from = m.Index;
         }
@@ -209,7 +210,7 @@ public static class Translator
     }
 
     /// <summary>convert(type, x[, style]): styles 120 (yyyy-mm-dd hh:mi:ss) and 112 (yyyymmdd).</summary>
-    private static string ConvertCall(List<string> args, string sql)
+    private static string ConvertCall(List<string> args)
     {
         string type = args[0].Trim();
         string expr = args[1].Trim();
